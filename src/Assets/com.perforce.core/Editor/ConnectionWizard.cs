@@ -568,6 +568,8 @@ namespace P4Connect
             _user.Password = Password1;
             VerifySettings.TestResult save = new VerifySettings.TestResult(UserSaveResponseDialog);
             VerifySettings.SaveUser(Cfg, _user, save);
+            Cfg.User = User1;
+            Cfg.Password = Password1;
         }
 
         private bool ValidateWorkspace(String workspace)
