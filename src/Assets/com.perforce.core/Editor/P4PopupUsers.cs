@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using Perforce.P4;
 using UnityEditor;
