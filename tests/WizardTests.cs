@@ -202,8 +202,10 @@ public class WizardTests : IDisposable
         Input("click Save Settings");
         Assert.False(Open<ConnectionWizard>());
         Assert.Equal(mode == Config.SaveSettingsMode.ConfigAsset, File.Exists("Assets/P4ConnectConfig.asset"));
+        Assert.DoesNotContain("secret", mode == Config.SaveSettingsMode.ConfigAsset ? File.ReadAllText("Assets/P4ConnectConfig.asset") : "");
 
-        Assert.Equal("bob_ws", NewConfig().DefaultConnection.Workspace);
+        ConnectionConfig saved = NewConfig().DefaultConnection;
+        Assert.Equal(("bob_ws", "secret"), (saved.Workspace, saved.Password));
         Assert.Equal(mode, Config.SaveMode);
     }
 

@@ -37,6 +37,7 @@ namespace P4Connect
 
         /// <summary>
         /// The settings, read back from the config asset where the project has one, else from EditorPrefs.
+        /// The password is always read from EditorPrefs.
         /// </summary>
         public static Config Instance
         {
@@ -64,7 +65,7 @@ namespace P4Connect
             }
             ServerURI = read("ServerURI");
             Username = read("Username");
-            Password = read("Password");
+            Password = EditorPrefs.GetString("Password", "");
             Workspace = read("Workspace");
         }
 
@@ -84,9 +85,14 @@ namespace P4Connect
             }
         }
 
+        /// <summary>
+        /// Writes the settings to the config asset, but the password to EditorPrefs: the asset is shared through version control.
+        /// </summary>
         public static void WriteConfigAsset()
         {
-            File.WriteAllLines(ConfigAssetPath, Settings().Select(setting => setting.Key + "=" + setting.Value));
+            EditorPrefs.SetString("Password", Password);
+            File.WriteAllLines(ConfigAssetPath, Settings().Where(setting => setting.Key != "Password")
+                .Select(setting => setting.Key + "=" + setting.Value));
         }
 
         /// <summary>
