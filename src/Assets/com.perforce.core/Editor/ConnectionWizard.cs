@@ -124,12 +124,12 @@ namespace P4Connect
         string Protocol { get; set; }
         string Host { get; set; }
         string Port { get; set; }
-        string User1 { get; set; }
+        string NewUserName { get; set; }
         string FullName { get; set; }
         string Email { get; set; }
         string Password1 { get; set; }
         string Password2 { get; set; }
-        string Workspace1 { get; set; }
+        string NewWorkspaceName { get; set; }
         string Location { get; set; }
 
         private User _user;
@@ -215,7 +215,7 @@ namespace P4Connect
                 EditorGUILayout.BeginVertical("box");
                 EditorGUILayout.BeginHorizontal();
                 GUILayout.Label("User:", _rightStyle, LabelWidth);
-                User1 = EditorGUILayout.TextField(User1, TextWidth, ExpandField);
+                NewUserName = EditorGUILayout.TextField(NewUserName, TextWidth, ExpandField);
                 EditorGUILayout.EndHorizontal();
 
                 EditorGUILayout.BeginHorizontal();
@@ -300,7 +300,7 @@ namespace P4Connect
                 EditorGUILayout.BeginVertical("box");
                 EditorGUILayout.BeginHorizontal();
                 GUILayout.Label("Workspace:", _leftStyle, LabelWidth);
-                Workspace1 = EditorGUILayout.TextField(Workspace1, TextWidth, ExpandField);
+                NewWorkspaceName = EditorGUILayout.TextField(NewWorkspaceName, TextWidth, ExpandField);
                 EditorGUILayout.EndHorizontal();
                 EditorGUILayout.BeginHorizontal();
                 GUILayout.Label("", LabelWidth);
@@ -443,13 +443,13 @@ namespace P4Connect
                     {
                         if (!String.IsNullOrEmpty(Config.Username))
                         {
-                            User1 = Config.Username;
+                            NewUserName = Config.Username;
                         }
                         else
                         {
-                            User1 = Environment.UserName.Replace(' ', '_');
+                            NewUserName = Environment.UserName.Replace(' ', '_');
                         }
-                        Cfg.User = User1;
+                        Cfg.User = NewUserName;
 
                         Config.ServerURI = Cfg.Server;
                         _state = WizardState.User;
@@ -496,7 +496,7 @@ namespace P4Connect
                         Cfg.Workspace = GetDefaultWorkspace(Cfg, Cfg.User);
                         NewWorkspace = Cfg.Workspace.Length > 0 ? false : true;
 
-                        Workspace1 = (Cfg.User + "_" + Main.ProjectName + "_" + Environment.MachineName).Replace(' ', '_');
+                        NewWorkspaceName = (Cfg.User + "_" + Main.ProjectName + "_" + Environment.MachineName).Replace(' ', '_');
                     }
                     break;
                 case WizardState.Workspace:
@@ -561,14 +561,14 @@ namespace P4Connect
 
         private void CreateNewUser()
         {
-            _user = VerifySettings.GetUser(Cfg, User1, null);
-            _user.Id = User1;
+            _user = VerifySettings.GetUser(Cfg, NewUserName, null);
+            _user.Id = NewUserName;
             _user.FullName = FullName;
             _user.EmailAddress = Email;
             _user.Password = Password1;
             VerifySettings.TestResult save = new VerifySettings.TestResult(UserSaveResponseDialog);
             VerifySettings.SaveUser(Cfg, _user, save);
-            Cfg.User = User1;
+            Cfg.User = NewUserName;
             Cfg.Password = Password1;
         }
 
@@ -622,9 +622,9 @@ namespace P4Connect
         {
             String errors = "";
 
-            if (VerifySettings.WorkspaceExists(Cfg, Workspace1))
+            if (VerifySettings.WorkspaceExists(Cfg, NewWorkspaceName))
             {
-                errors = "A Workspace named " + Workspace1 + " already exists";
+                errors = "A Workspace named " + NewWorkspaceName + " already exists";
             }
             if (!Utils.IsDirOrValidSubDirectoryOf(Utils.AssetPathToFullPath(Main.DataPath), Utils.AssetPathToLocalPath(Location)))
             {
@@ -641,10 +641,10 @@ namespace P4Connect
         private bool CreateNewWorkspace()
         {
             VerifySettings.TestResult response = new VerifySettings.TestResult(WorkspaceBrowseResponse);
-            Perforce.P4.Client client = VerifySettings.GetWorkspace(Cfg, Workspace1, response);
+            Perforce.P4.Client client = VerifySettings.GetWorkspace(Cfg, NewWorkspaceName, response);
             if (client != null)
             {
-                client.Name = Workspace1;
+                client.Name = NewWorkspaceName;
                 client.Root = Location;
                 client.Description = "Created by P4Connect wizard";
                 client.Options = ClientOption.None;
