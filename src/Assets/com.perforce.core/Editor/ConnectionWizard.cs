@@ -566,8 +566,7 @@ namespace P4Connect
             _user.FullName = FullName;
             _user.EmailAddress = Email;
             _user.Password = Password1;
-            VerifySettings.TestResult save = new VerifySettings.TestResult(UserSaveResponseDialog);
-            VerifySettings.SaveUser(Cfg, _user, save);
+            VerifySettings.SaveUser(Cfg, _user, UserSaveResponseDialog);
             Cfg.User = NewUserName;
             Cfg.Password = Password1;
         }
@@ -597,9 +596,7 @@ namespace P4Connect
         {
             try
             {
-                VerifySettings.TestResult getClientsResponse = new VerifySettings.TestResult(WorkspaceBrowseResponse);
-
-                IList<Perforce.P4.Client> clients = VerifySettings.GetWorkspacesByUser(cfg, user, getClientsResponse);
+                IList<Perforce.P4.Client> clients = VerifySettings.GetWorkspacesByUser(cfg, user, WorkspaceBrowseResponse);
                 if (clients != null)
                 {
                     foreach (Perforce.P4.Client c in clients)
@@ -640,7 +637,7 @@ namespace P4Connect
 
         private bool CreateNewWorkspace()
         {
-            VerifySettings.TestResult response = new VerifySettings.TestResult(WorkspaceBrowseResponse);
+            VerifySettings.TestResult response = WorkspaceBrowseResponse;
             Perforce.P4.Client client = VerifySettings.GetWorkspace(Cfg, NewWorkspaceName, response);
             if (client != null)
             {
@@ -659,8 +656,7 @@ namespace P4Connect
         {
             try
             {
-                VerifySettings.ServerInfoResult serverInfoResult = new VerifySettings.ServerInfoResult(ServerInfoResponse);
-                return VerifySettings.CheckServerUri(Cfg, serverInfoResult);
+                return VerifySettings.CheckServerUri(Cfg, ServerInfoResponse);
             }
             catch (Exception ex)
             {
