@@ -494,7 +494,7 @@ namespace P4Connect
                         Location = Main.RootPath;
                         LocalizedDataPath = Utils.AssetPathToLocalPath(Main.RootPath);
                         Cfg.Workspace = GetDefaultWorkspace(Cfg, Cfg.User);
-                        NewWorkspace = Cfg.Workspace.Length > 0 ? false : true;
+                        NewWorkspace = Cfg.Workspace.Length == 0;
 
                         NewWorkspaceName = (Cfg.User + "_" + Main.ProjectName + "_" + Environment.MachineName).Replace(' ', '_');
                     }
