@@ -371,7 +371,7 @@ namespace P4Connect
                 }
             }
             GUILayout.FlexibleSpace();
-            GUILayout.Box("", GUILayout.ExpandWidth(true), GUILayout.Height(1));
+            GUILayout.Box("", ExpandField, GUILayout.Height(1));
             EditorGUILayout.BeginHorizontal();
             if (_state != WizardState.Complete)
             {
