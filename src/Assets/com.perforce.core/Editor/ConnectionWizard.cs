@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Net.Sockets;
 using UnityEditor;
 using UnityEngine;
 using Perforce.P4;
-using P4Connect;
 using Environment = System.Environment;
 
 namespace P4Connect
